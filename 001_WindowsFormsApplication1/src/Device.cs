@@ -1,7 +1,8 @@
 using System.Drawing;
 using System.Windows.Forms;
 using Zensys.ZWave.Events;
-using WindowsFormsApplication1.Properties;
+using ZWaveController;
+using ZWaveController.Properties;
 using System;
 
 namespace WindowsFormsApplication1
@@ -19,9 +20,9 @@ namespace WindowsFormsApplication1
             get { return deviceCore; }
         }
 
-        private ZWaveController zWaveController;
+        private ZWaveControllerConnection zWaveController;
 
-        public Device(DeviceType deviceType, DeviceCore deviceCore, ZWaveController zWaveController)
+        public Device(DeviceType deviceType, DeviceCore deviceCore, ZWaveControllerConnection zWaveController)
         {
             this.deviceCore = deviceCore;
             this.deviceCore.NameChanged += DeviceCoreOnNameChanged;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 
 using ZWaveController;
+using Zensys.ZWave.CommandClasses;
 using Zensys.ZWave.Events;
 
 namespace ZWaveController

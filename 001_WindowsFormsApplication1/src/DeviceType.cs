@@ -1,0 +1,10 @@
+namespace WindowsFormsApplication1
+{
+    internal enum DeviceType
+    {
+        Light,
+        PowerPlug,
+        Switch,
+        DalnorioDevice
+    }
+}
