@@ -548,6 +548,10 @@ namespace ZWaveController
                 // Hands the result back to the UI thread before any control is touched.
                 BeginInvoke(new SynchroAddOrRemoveDevice(AddDeviceFinal), new Object[] {newNode});
             }
+            catch (ThreadAbortException)
+            {
+                // Cancel on the waiting screen aborts this thread, which is no error.
+            }
             catch (Exception)
             {
                 MessageBox.Show("Error occured during adding the device", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -579,6 +583,10 @@ namespace ZWaveController
                 byte nodeId = ZWaveControllerConnection.Instance.RemoveDevice();
                 BeginInvoke(new SynchroAddOrRemoveDevice(RemoveDeviceFinal), new Object[] { nodeId });
             }
+            catch (ThreadAbortException)
+            {
+                // Cancel on the waiting screen aborts this thread, which is no error.
+            }
             catch (Exception)
             {
                 MessageBox.Show("Error occured during removing the device", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -597,6 +605,7 @@ namespace ZWaveController
                 var parent = deviceControl.Parent;
                 RemoveDeviceFromGroup(nodeID, 2);
                 parent.Controls.Remove(deviceControl);
+                _devicesInGroup.Remove(deviceControl);
                 ReorganizePanelAllDevices();
             }
         }
