@@ -44,7 +44,6 @@ namespace ZWaveController.Tests
             if (timer != null)
                 timer.Stop();
             Field("_waitingForResponse").SetValue(Connection, false);
-            File.Delete("guiconf.bin");
             lock (Log)
                 Log.GetStringBuilder().Clear();
         }
@@ -75,10 +74,29 @@ namespace ZWaveController.Tests
             var end = DateTime.Now.AddSeconds(5);
             while (!condition())
             {
-                Assert.True(DateTime.Now < end, "timed out waiting for: " + what);
+                Assert.True(DateTime.Now < end, "timed out waiting for: " + what + "\n" + Sent);
                 Application.DoEvents();
                 Thread.Sleep(20);
             }
+        }
+
+        /// <summary>Clicks the button with this text on the next dialog that opens, such as a MessageBox.</summary>
+        public static void Answer(string button)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    var target = form.Controls.OfType<Button>().FirstOrDefault(b => b.Text == button);
+                    if (target == null)
+                        continue;
+                    timer.Stop();
+                    target.PerformClick();
+                    return;
+                }
+            };
+            timer.Start();
         }
 
         public static FieldInfo Field(string name)
