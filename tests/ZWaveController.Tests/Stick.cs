@@ -20,10 +20,13 @@ namespace ZWaveController.Tests
     {
         private static readonly StringWriter Log = new StringWriter();
 
+        /// <summary>The stand-in's standard output; its writes lock on it, and so do the reads here.</summary>
+        private static readonly TextWriter Out = TextWriter.Synchronized(Log);
+
         static Stick()
         {
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            Console.SetOut(TextWriter.Synchronized(Log));
+            Console.SetOut(Out);
         }
 
         public static ZWaveControllerConnection Connection
@@ -44,7 +47,7 @@ namespace ZWaveController.Tests
             if (timer != null)
                 timer.Stop();
             Field("_waitingForResponse").SetValue(Connection, false);
-            lock (Log)
+            lock (Out)
                 Log.GetStringBuilder().Clear();
         }
 
@@ -60,7 +63,7 @@ namespace ZWaveController.Tests
 
         public static string Sent
         {
-            get { lock (Log) return Log.ToString(); }
+            get { lock (Out) return Log.ToString(); }
         }
 
         /// <summary>Pumps the UI until the stand-in has printed the line, or fails after 5 s.</summary>

@@ -1,7 +1,6 @@
 namespace ZWaveController.Properties
 {
     using System.Drawing;
-    using System.Globalization;
     using System.Resources;
 
     /// <summary>
@@ -11,67 +10,59 @@ namespace ZWaveController.Properties
     {
         private static ResourceManager resourceMan;
 
-        private static CultureInfo resourceCulture;
-
         internal static ResourceManager ResourceManager
         {
             get { return resourceMan ?? (resourceMan = new ResourceManager("ZWaveController.Properties.Resources", typeof(Resources).Assembly)); }
         }
 
-        internal static CultureInfo Culture
-        {
-            get { return resourceCulture; }
-            set { resourceCulture = value; }
-        }
-
         internal static Bitmap zwave
         {
-            get { return (Bitmap)ResourceManager.GetObject("zwave", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("zwave"); }
         }
 
         internal static Bitmap info
         {
-            get { return (Bitmap)ResourceManager.GetObject("info", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("info"); }
         }
 
         internal static Bitmap is140
         {
-            get { return (Bitmap)ResourceManager.GetObject("is140", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("is140"); }
         }
 
         internal static Bitmap xled_home_2
         {
-            get { return (Bitmap)ResourceManager.GetObject("xled_home_2", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("xled_home_2"); }
         }
 
         internal static Bitmap rs_led_d2
         {
-            get { return (Bitmap)ResourceManager.GetObject("rs_led_d2", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("rs_led_d2"); }
         }
 
         internal static Bitmap l810
         {
-            get { return (Bitmap)ResourceManager.GetObject("l810", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("l810"); }
         }
 
         internal static Bitmap bulb_on
         {
-            get { return (Bitmap)ResourceManager.GetObject("bulb_on", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("bulb_on"); }
         }
 
         internal static Bitmap bulb_off
         {
-            get { return (Bitmap)ResourceManager.GetObject("bulb_off", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("bulb_off"); }
         }
 
         internal static Bitmap logo
         {
-            get { return (Bitmap)ResourceManager.GetObject("logo", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("logo"); }
         }
 
         internal static Bitmap Lightbulb
         {
-            get { return (Bitmap)ResourceManager.GetObject("Lightbulb", resourceCulture); }
+            get { return (Bitmap)ResourceManager.GetObject("Lightbulb"); }
         }
     }
 }
