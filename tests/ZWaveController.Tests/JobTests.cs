@@ -179,7 +179,7 @@ namespace ZWaveController.Tests
         [Fact]
         public void DeviceInformationWindowReadsSetsAndDefaultsParameters()
         {
-            Stick.Connect(Is140);
+            Stick.Connect(Is140, OtherMaker);
             var window = Window();
             var core = Tile(window, 2).DeviceCore;
             Stick.Until(() => core.DeviceId == 6770, "product id");
@@ -200,8 +200,17 @@ namespace ZWaveController.Tests
             Assert.Equal("Medium", panel.Controls.Find("1", true).Single().Text);
             info.Close();
 
-            var manual = new DeviceInfoWindow(new DeviceCore(3, "Other", "", ""));
-            Assert.Equal("SingleParameterPanel", Stick.Get<Panel>(manual, "panel1").Controls[0].GetType().Name);
+            var manual = new DeviceInfoWindow(Tile(window, 3).DeviceCore);
+            manual.Show();
+            var single = Stick.Get<Panel>(manual, "panel1").Controls[0];
+            Assert.Equal("SingleParameterPanel", single.GetType().Name);
+            Stick.Get<NumericUpDown>(single, "_numericUpDownValue").Value = 7;
+            single.Controls.OfType<Button>().First().PerformClick();
+            Stick.WaitFor("node 3 <- 70 04 01 01 07");
+            var answered = Stick.Answer("OK");
+            single.Controls.OfType<Button>().Last().PerformClick();
+            Stick.Until(answered, "message box with the value");
+            manual.Close();
         }
 
         [Fact]

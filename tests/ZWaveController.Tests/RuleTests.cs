@@ -136,8 +136,9 @@ namespace ZWaveController.Tests
             Stick.WaitFor("node 4 <- 85 04 02 02 03");
 
             Tile(window, 2).DeviceCore.IsResponding = false;
-            Stick.Answer("No");
+            var asked = Stick.Answer("No");
             Drag(window, Tile(window, 4), "panelGroup");
+            Assert.True(asked());
             Assert.Equal(new byte[] { 4 }, Tiles(window).Select(t => t.DeviceCore.NodeId));
             Assert.Single(Stick.Sent.Split('\n'), line => line.StartsWith("node 4 <- 85 01"));
 

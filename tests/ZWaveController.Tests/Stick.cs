@@ -83,9 +83,13 @@ namespace ZWaveController.Tests
             }
         }
 
-        /// <summary>Clicks the button with this text on the next dialog that opens, such as a MessageBox.</summary>
-        public static void Answer(string button)
+        /// <summary>
+        /// Clicks the button with this text on the next dialog that opens, such as a MessageBox, and
+        /// tells whether it has.
+        /// </summary>
+        public static Func<bool> Answer(string button)
         {
+            var answered = false;
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (sender, e) =>
             {
@@ -96,10 +100,12 @@ namespace ZWaveController.Tests
                         continue;
                     timer.Stop();
                     target.PerformClick();
+                    answered = true;
                     return;
                 }
             };
             timer.Start();
+            return () => answered;
         }
 
         public static FieldInfo Field(string name)
