@@ -32,10 +32,14 @@ namespace ZWaveController.Tests
             return Tiles(window).Concat(Tiles(window, "panelGroup")).Single(t => t.DeviceCore.NodeId == nodeId);
         }
 
-        internal static void Drag(MainWindow window, Device tile, string panel)
+        /// <summary>Drops the nodes' tiles on the panel, one after another, as a drag with the mouse does.</summary>
+        internal static void Drag(MainWindow window, string panel, params byte[] nodes)
         {
-            var args = new DragEventArgs(new DataObject(tile), 0, 100, 100, DragDropEffects.Move, DragDropEffects.Move);
-            Stick.Call(window, panel + "_DragDrop", Stick.Get<Panel>(window, panel), args);
+            foreach (var node in nodes)
+            {
+                var args = new DragEventArgs(new DataObject(Tile(window, node)), 0, 100, 100, DragDropEffects.Move, DragDropEffects.Move);
+                Stick.Call(window, panel + "_DragDrop", Stick.Get<Panel>(window, panel), args);
+            }
         }
 
         [Fact]
@@ -96,8 +100,7 @@ namespace ZWaveController.Tests
         {
             Stick.Connect(Is140, "8 10 01 0109 0001 0202 remove");
             var window = Window();
-            Drag(window, Tile(window, 2), "panelGroup");
-            Drag(window, Tile(window, 8), "panelGroup");
+            Drag(window, "panelGroup", 2, 8);
 
             Stick.Call(window, "toolStripMenuItemDeviceRemove_Click", null, EventArgs.Empty);
             Stick.Until(() => Tiles(window, "panelGroup").Length == 1, "tile of node 8 gone");
@@ -130,13 +133,12 @@ namespace ZWaveController.Tests
         {
             Stick.Connect(Is140, OtherMaker);
             var window = Window();
-            Drag(window, Tile(window, 2), "panelGroup");
-            Drag(window, Tile(window, 3), "panelGroup");
+            Drag(window, "panelGroup", 2, 3);
 
             Stick.WaitFor("node 2 <- 85 01 02 03");
             Stick.WaitFor("node 3 <- 85 01 02 02");
 
-            Drag(window, Tile(window, 3), "panelAllDevices");
+            Drag(window, "panelAllDevices", 3);
 
             Stick.WaitFor("node 2 <- 85 04 02 03");
             Stick.WaitFor("node 3 <- 85 04 02 02");
@@ -148,8 +150,7 @@ namespace ZWaveController.Tests
         {
             Stick.Connect(Is140, OtherMaker, "4 10 01 0271 0002 1A73 in");
             var window = Window();
-            Drag(window, Tile(window, 2), "panelGroup");
-            Drag(window, Tile(window, 3), "panelGroup");
+            Drag(window, "panelGroup", 2, 3);
 
             Stick.Call(window, "pictureBoxAllOn_Click", null, EventArgs.Empty);
             Stick.WaitFor("node 2 <- 20 01 FF");
@@ -239,8 +240,7 @@ namespace ZWaveController.Tests
         {
             Stick.Connect(Is140, OtherMaker);
             var first = Window();
-            Drag(first, Tile(first, 2), "panelGroup");
-            Drag(first, Tile(first, 3), "panelGroup");
+            Drag(first, "panelGroup", 2, 3);
             var place = Tile(first, 3).Location;
             Stick.Call(first, "Form1_FormClosing", null, null);
 

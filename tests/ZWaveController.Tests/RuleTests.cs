@@ -126,25 +126,24 @@ namespace ZWaveController.Tests
         {
             Stick.Connect("2 10 01 0271 0002 1A73 in", "3 10 01 0271 0002 1A74 in", "4 11 01 0271 0003 1A75 in");
             var window = Window();
-            foreach (byte node in new byte[] { 2, 3, 4 })
-                Drag(window, Tile(window, node), "panelGroup");
+            Drag(window, "panelGroup", 2, 3, 4);
 
             Stick.WaitFor("node 2 <- 85 01 02 04");
             Stick.WaitFor("node 3 <- 85 01 02 04");
             Stick.WaitFor("node 4 <- 85 01 02 02 03");
-            Drag(window, Tile(window, 4), "panelAllDevices");
+            Drag(window, "panelAllDevices", 4);
             Stick.WaitFor("node 4 <- 85 04 02 02 03");
 
             Tile(window, 2).DeviceCore.IsResponding = false;
             var asked = Stick.Answer("No");
-            Drag(window, Tile(window, 4), "panelGroup");
+            Drag(window, "panelGroup", 4);
             Assert.True(asked());
             Assert.Equal(new byte[] { 4 }, Tiles(window).Select(t => t.DeviceCore.NodeId));
             Assert.Single(Stick.Sent.Split('\n'), line => line.StartsWith("node 4 <- 85 01"));
 
             Stick.Reset(demoMode: true);
             var demo = Window(true);
-            Drag(demo, Tiles(demo)[0], "panelGroup");
+            Drag(demo, "panelGroup", 0);
             Assert.Single(Tiles(demo, "panelGroup"));
             Assert.DoesNotContain("node", Stick.Sent);
         }
