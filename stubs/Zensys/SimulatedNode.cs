@@ -22,6 +22,11 @@ namespace Zensys.ZWave.Devices
         /// <summary>in, add (joins at the next inclusion), remove (leaves at the next exclusion) or gone.</summary>
         public string State { get; set; }
 
+        public bool InNetwork
+        {
+            get { return State == "in" || State == "remove"; }
+        }
+
         /// <summary>Returns null for a blank or comment line.</summary>
         public static SimulatedNode Parse(string line)
         {

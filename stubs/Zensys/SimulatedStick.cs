@@ -57,7 +57,7 @@ namespace Zensys.ZWave.Devices
         public NodeInfo[] GetNodes()
         {
             lock (_sync)
-                return _nodes.Where(node => node.State != "add").OrderBy(node => node.Id).ToArray<NodeInfo>();
+                return _nodes.Where(node => node.InNetwork).OrderBy(node => node.Id).ToArray<NodeInfo>();
         }
 
         public NodeInfo AddNodeToNetwork()
@@ -116,7 +116,7 @@ namespace Zensys.ZWave.Devices
                 Console.WriteLine("node {0} <- {1}", frame.Item1, Hex(frame.Item2));
                 SimulatedNode node;
                 lock (_sync)
-                    node = _nodes.FirstOrDefault(n => n.Id == frame.Item1 && n.State != "add" && n.State != "gone");
+                    node = _nodes.FirstOrDefault(n => n.Id == frame.Item1 && n.InNetwork);
                 if (node == null)
                     continue;
 
