@@ -19,12 +19,12 @@ namespace Zensys.ZWave.Devices
         private readonly Dictionary<byte, byte[]> _parameters = new Dictionary<byte, byte[]>();
         private readonly Dictionary<byte, HashSet<byte>> _groups = new Dictionary<byte, HashSet<byte>>();
 
-        /// <summary>in, add (joins at the next inclusion), remove (leaves at the next exclusion) or gone.</summary>
+        /// <summary>in, off (in the network, answers nothing), add (joins at the next inclusion), remove (leaves at the next exclusion) or gone.</summary>
         public string State { get; set; }
 
         public bool InNetwork
         {
-            get { return State == "in" || State == "remove"; }
+            get { return State == "in" || State == "off" || State == "remove"; }
         }
 
         /// <summary>Returns null for a blank or comment line.</summary>
@@ -33,8 +33,8 @@ namespace Zensys.ZWave.Devices
             var fields = line.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             if (fields.Length == 0)
                 return null;
-            if (fields.Length != 7 || !new[] { "in", "add", "remove" }.Contains(fields[6]))
-                throw new FormatException("Network file line is not 'node generic specific manufacturer product-type product-id in|add|remove': " + line);
+            if (fields.Length != 7 || !new[] { "in", "off", "add", "remove" }.Contains(fields[6]))
+                throw new FormatException("Network file line is not 'node generic specific manufacturer product-type product-id in|off|add|remove': " + line);
 
             var node = new SimulatedNode
             {

@@ -117,7 +117,7 @@ namespace Zensys.ZWave.Devices
                 SimulatedNode node;
                 lock (_sync)
                     node = _nodes.FirstOrDefault(n => n.Id == frame.Item1 && n.InNetwork);
-                if (node == null)
+                if (node == null || node.State == "off")
                     continue;
 
                 foreach (var report in node.Act(frame.Item2))
