@@ -240,7 +240,7 @@ namespace ZWaveController
 
             foreach (Device control in panelAllDevices.Controls)
             {
-                control.Location = new Point(x, y - -panelAllDevices.VerticalScroll.Value);
+                control.Location = new Point(x, y - panelAllDevices.VerticalScroll.Value);
                 y += 205;
             }
         }
@@ -348,8 +348,8 @@ namespace ZWaveController
                     panelAllDevices.Controls.Remove(device);
                     panelGroup.Controls.Add(device);
                     _devicesInGroup.Add(device);
-                    ReorganizePanelAllDevices();
                 }
+                ReorganizePanelAllDevices();
             }
         }
 
