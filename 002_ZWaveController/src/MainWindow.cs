@@ -418,7 +418,7 @@ namespace ZWaveController
                 panelAllDevices.Width = 210;
             }
             // Panel2 is fixed, so the splitter is moved to match the new list width.
-            splitContainer1.SplitterDistance = splitContainer1.Width - panelAllDevices.Width;
+            splitContainer1.SplitterDistance = splitContainer1.Width - panelAllDevices.Width - splitContainer1.SplitterWidth;
         }
 
         /// <summary>
