@@ -21,6 +21,7 @@ namespace ZWaveController
         private bool _waitingForResponse = false;
         private System.Timers.Timer _timer;
         private ZWaveCommand _lastCommand;
+        private readonly object _queueLock = new object();
 
         public static ZWaveControllerConnection Instance
         {
@@ -93,7 +94,10 @@ namespace ZWaveController
         {
             if (IsConnected)
             {
+                _timer.Stop();
                 Controller.Close();
+                lock (Devices) Devices.Clear();
+                IsConnected = false;
             }
         }
 
@@ -122,9 +126,8 @@ namespace ZWaveController
                 }
                 catch (Exception)
                 {
-                    // A failed probe on any port aborts the whole scan, and Connect then returns
-                    // false.
-                    return null;
+                    // A port that fails its probe is skipped, and the scan goes on.
+                    continue;
                 }
                 finally
                 {
@@ -160,7 +163,7 @@ namespace ZWaveController
                 var specificPair = genericPair.SpecificClasses.Find(x => x.SpecDevKey == node.Specific);
                 var device = new DeviceCore(node.Id, genericPair.GenDevName, genericPair.GenDevName, specificPair.SpecDevName);
 
-                Devices.Add(node.Id, device);
+                lock (Devices) Devices.Add(node.Id, device);
             }
         }
 
@@ -180,7 +183,7 @@ namespace ZWaveController
             // This is queued before the device is added to Devices.
             SendAssociationSet(resultNode.Id, 1, 1);
 
-            Devices.Add(resultNode.Id, device);
+            lock (Devices) Devices.Add(resultNode.Id, device);
 
             return resultNode.Id;
         }
@@ -192,7 +195,7 @@ namespace ZWaveController
             if (resultNode == null)
                 return 0;
             SendAssociationRemove(resultNode.Id, 1, 1);
-            Devices.Remove(resultNode.Id);
+            lock (Devices) Devices.Remove(resultNode.Id);
 
             return resultNode.Id;
         }
@@ -253,71 +256,71 @@ namespace ZWaveController
 
         public void SendBasicOn(byte nodeId)
         {
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x20, 0x01, 0xFF }, false));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x20, 0x01, 0xFF }, false));
             ProcessQueue();
         }
 
         public void SendBasicOff(byte nodeId)
         {
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x20, 0x01, 0x00 }, false));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x20, 0x01, 0x00 }, false));
             ProcessQueue();
         }
 
         public void SendManufacturerSpecificGet(byte nodeId)
         {
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x72, 0x04 }, true, new byte[] { 0x72, 0x05 }));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x72, 0x04 }, true, new byte[] { 0x72, 0x05 }));
             ProcessQueue();
         }
 
         public void SendBasicGet(byte nodeId)
         {
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x20, 0x02 }, true, new byte[] { 0x20, 0x03 }));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x20, 0x02 }, true, new byte[] { 0x20, 0x03 }));
             ProcessQueue();
         }
 
         public void SendMultilevelGet(byte nodeId)
         {
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x26, 0x02 }, true, new byte[] { 0x26, 0x03 }));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x26, 0x02 }, true, new byte[] { 0x26, 0x03 }));
             ProcessQueue();
         }
 
         public void SendAssociationSet(byte nodeId, byte groupId, byte[] otherNodeIds)
         {
             var command = new byte[] { 0x85, 0x01, groupId };
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, command.Concat(otherNodeIds).ToArray(), false));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, command.Concat(otherNodeIds).ToArray(), false));
             ProcessQueue();
         }
 
         public void SendAssociationSet(byte nodeId, byte groupId, byte otherNodeId)
         {
             var command = new byte[] { 0x85, 0x01, groupId };
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, command.Concat(new byte[]{otherNodeId}).ToArray(), false));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, command.Concat(new byte[]{otherNodeId}).ToArray(), false));
             ProcessQueue();
         }
 
         public void SendAssociationRemove(byte nodeId, byte groupId, byte[] otherNodeIds)
         {
             var command = new byte[] { 0x85, 0x04, groupId };
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, command.Concat(otherNodeIds).ToArray(), false));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, command.Concat(otherNodeIds).ToArray(), false));
             ProcessQueue();
         }
 
         public void SendAssociationRemove(byte nodeId, byte groupId, byte otherNodeId)
         {
             var command = new byte[] { 0x85, 0x04, groupId };
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, command.Concat(new byte[] { otherNodeId }).ToArray(), false));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, command.Concat(new byte[] { otherNodeId }).ToArray(), false));
             ProcessQueue();
         }
 
         public void SendCommandClassVersionGet(byte nodeId)
         {
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x86, 0x13, 0x7A }, true, new byte[] { 0x86, 0x14 }));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x86, 0x13, 0x7A }, true, new byte[] { 0x86, 0x14 }));
             ProcessQueue();
         }
 
         public void SendConfigurationGet(byte nodeId, byte parameterId)
         {
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x70, 0x05, parameterId }, true, new byte[] { 0x70, 0x06 }));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x70, 0x05, parameterId }, true, new byte[] { 0x70, 0x06 }));
             ProcessQueue();
         }
 
@@ -328,12 +331,12 @@ namespace ZWaveController
             // machine index 1 is the high byte and the value goes out high byte first: 300
             // (0x012C) becomes 0x01, 0x2C. The byte before the value gives its length: 0x02 here,
             // 0x01 in the byte overload.
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x70, 0x04, parameterId, 0x02, valueInBytes[1], valueInBytes[0] }, false));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x70, 0x04, parameterId, 0x02, valueInBytes[1], valueInBytes[0] }, false));
             ProcessQueue();
         }
         public void SendConfigurationSet(byte nodeId, byte parameterId, byte value)
         {
-            CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x70, 0x04, parameterId, 0x01, value }, false));
+            lock (_queueLock) CommandQueue.Enqueue(new ZWaveCommand(nodeId, new byte[] { 0x70, 0x04, parameterId, 0x01, value }, false));
             ProcessQueue();
         }
         #endregion Commands
@@ -355,7 +358,7 @@ namespace ZWaveController
             var args = (DeviceAppCommandHandlerEventArgs)receivedData;
             DeviceCore node;
             // Frames from nodes not in Devices leave node null and are dropped.
-            Devices.TryGetValue(args.SourceNodeId, out node);
+            lock (Devices) Devices.TryGetValue(args.SourceNodeId, out node);
             node?.ProcessReceivedData(args);
         }
 
@@ -363,14 +366,15 @@ namespace ZWaveController
 
         #region Transmission queue
         /// <summary>
-        /// At most one command that waits for a reply is outstanding. Only one command leaves per
-        /// call; the rest stay queued until the next enqueue, timer tick or matching reply.
+        /// At most one command that waits for a reply is outstanding. Queued commands leave in
+        /// order until one of them waits for a reply; the rest stay queued until the matching
+        /// reply or the timer tick.
         /// </summary>
         private void ProcessQueue()
         {
-            if (!_waitingForResponse)
+            lock (_queueLock)
             {
-                if (CommandQueue.Count > 0)
+                while (!_waitingForResponse && CommandQueue.Count > 0)
                 {
                     _lastCommand = CommandQueue.Dequeue();
                     if (_lastCommand == null) return;
@@ -379,7 +383,8 @@ namespace ZWaveController
                     {
                         SendData(_lastCommand.nodeId, _lastCommand.data);
                         // Commands queued from now on stay queued until ProcessQueueStop matches
-                        // the reply or the timer elapses.
+                        // the reply or the timer elapses. The lock keeps a reply from being
+                        // matched before this is set.
                         _waitingForResponse = true;
 
                         // Before Connect there is no timer, so nothing ends a wait by timeout.
@@ -403,19 +408,23 @@ namespace ZWaveController
         /// </summary>
         private void Tick(object source, ElapsedEventArgs e)
         {
-            _waitingForResponse = false;
-            ProcessQueue();
+            lock (_queueLock)
+            {
+                _waitingForResponse = false;
+                ProcessQueue();
+            }
         }
 
         /// <summary>
         /// Only a reply from the same node whose first two bytes equal the awaited command's
-        /// responseHeader releases the queue. Other replies leave the wait running.
+        /// responseHeader releases the queue. Other replies, and replies before any command was
+        /// sent, leave the wait running.
         /// </summary>
         public void ProcessQueueStop(byte nodeId, byte firstByte, byte secondByte)
         {
-            lock (_lastCommand)
+            lock (_queueLock)
             {
-                if (_lastCommand.nodeId == nodeId && _lastCommand.responseHeader != null && _lastCommand.responseHeader[0] == firstByte && _lastCommand.responseHeader[1] == secondByte)
+                if (_lastCommand != null && _lastCommand.nodeId == nodeId && _lastCommand.responseHeader != null && _lastCommand.responseHeader[0] == firstByte && _lastCommand.responseHeader[1] == secondByte)
                 {
                     // Stopping the timer keeps a later tick from releasing the next awaited
                     // command early.

@@ -286,6 +286,10 @@ namespace ZWaveController.Tests
             c.SendBasicOn(2);
             Thread.Sleep(300);
             Assert.DoesNotContain("node 2 <- 20 01 FF", Stick.Sent);
+
+            Assert.True(c.Connect());
+            c.SendBasicOn(2);
+            Stick.WaitFor("node 2 <- 20 01 FF");
         }
     }
 }

@@ -17,14 +17,9 @@ namespace ZWaveController.Tests
             return new DeviceAppCommandHandlerEventArgs(node, frame[0], frame[1], frame.Skip(2).ToArray());
         }
 
-        /// <summary>Hands a report to the device as the connection does, once a command has gone out.</summary>
+        /// <summary>Hands a report to the device as the connection does.</summary>
         private static DeviceCore Feed(DeviceCore core, params byte[] frame)
         {
-            if (Stick.Field("_lastCommand").GetValue(Stick.Connection) == null)
-            {
-                Stick.Reset(demoMode: true);
-                Stick.Connection.SendBasicOn(0);
-            }
             core.ProcessReceivedData(Frame(core.NodeId, frame));
             return core;
         }
@@ -104,15 +99,19 @@ namespace ZWaveController.Tests
         {
             Stick.Connect("2 10 01 0271 0002 1A73 in");
             var c = Stick.Connection;
+            Stick.Field("_lastCommand").SetValue(c, null);
+            c.ProcessQueueStop(2, 0x20, 0x03);
 
             c.SendBasicGet(9);
             c.SendBasicOn(2);
+            c.SendAssociationSet(2, 1, 1);
             c.ProcessQueueStop(2, 0x20, 0x03);
             c.ProcessQueueStop(9, 0x26, 0x03);
             Thread.Sleep(500);
             Assert.DoesNotContain("node 2 <- 20 01 FF", Stick.Sent);
             c.ProcessQueueStop(9, 0x20, 0x03);
             Stick.WaitFor("node 2 <- 20 01 FF");
+            Stick.WaitFor("node 2 <- 85 01 01 01");
 
             c.SendBasicGet(9);
             c.SendBasicOff(2);
