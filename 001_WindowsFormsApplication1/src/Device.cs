@@ -149,9 +149,12 @@ namespace WindowsFormsApplication1
                 base.OnPaint(e);
                 // A 2-pixel pen centred on 1 and 199 draws the top, left and right borders flush
                 // with the tile's edges.
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 0, 1, 200, 1);
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 1, 0, 1, 160);
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 199, 0, 199, 160);
+                using (var pen = new Pen(Color.White, 2))
+                {
+                    e.Graphics.DrawLine(pen, 0, 1, 200, 1);
+                    e.Graphics.DrawLine(pen, 1, 0, 1, 160);
+                    e.Graphics.DrawLine(pen, 199, 0, 199, 160);
+                }
             }
         }
         // panel used for the devices name display
@@ -200,12 +203,16 @@ namespace WindowsFormsApplication1
             protected override void OnPaint(PaintEventArgs e)
             {
                 base.OnPaint(e);
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 1, 0, 1, 40);
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 199, 0, 199, 40);
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 0, 39, 200, 39);
+                using (var pen = new Pen(Color.White, 2))
+                {
+                    e.Graphics.DrawLine(pen, 1, 0, 1, 40);
+                    e.Graphics.DrawLine(pen, 199, 0, 199, 40);
+                    e.Graphics.DrawLine(pen, 0, 39, 200, 39);
+                }
                 // The fill spans x 2 to 198 and y 0 to 38, exactly the area between the 2-pixel
                 // borders, so it covers none of them.
-                e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(0x04, 0x84, 0xef)), 2, 0, 196, 38);
+                using (var brush = new SolidBrush(Color.FromArgb(0x04, 0x84, 0xef)))
+                    e.Graphics.FillRectangle(brush, 2, 0, 196, 38);
             }
         }
     }

@@ -20,9 +20,10 @@ namespace ZWaveController
 
         public Device(DeviceCore deviceCore)
         {
-            // Polls the device every 1000 ms. Elapsed runs on a thread-pool thread, not on the UI
+            // Polls the device every 1000 ms. SynchronizingObject hands Elapsed to the tile's UI
             // thread.
             checkResponseTimer = new Timer(1000);
+            checkResponseTimer.SynchronizingObject = this;
             checkResponseTimer.Elapsed += CheckResponseTimerOnElapsed;
             checkResponseTimer.Start();
 
@@ -190,9 +191,12 @@ namespace ZWaveController
                 // The 2 px pens are centred on their coordinates, so x = 1 and x = 199 cover the
                 // outer 0–2 and 198–200 px of the 200 × 160 panel. These fixed numbers must change
                 // if the tile size changes.
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 0, 1, 200, 1);
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 1, 0, 1, 160);
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 199, 0, 199, 160);
+                using (var pen = new Pen(Color.White, 2))
+                {
+                    e.Graphics.DrawLine(pen, 0, 1, 200, 1);
+                    e.Graphics.DrawLine(pen, 1, 0, 1, 160);
+                    e.Graphics.DrawLine(pen, 199, 0, 199, 160);
+                }
             }
         }
 
@@ -234,13 +238,17 @@ namespace ZWaveController
             protected override void OnPaint(PaintEventArgs e)
             {
                 base.OnPaint(e);
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 1, 0, 1, 40);
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 199, 0, 199, 40);
-                e.Graphics.DrawLine(new Pen(Color.White, 2), 0, 39, 200, 39);
+                using (var pen = new Pen(Color.White, 2))
+                {
+                    e.Graphics.DrawLine(pen, 1, 0, 1, 40);
+                    e.Graphics.DrawLine(pen, 199, 0, 199, 40);
+                    e.Graphics.DrawLine(pen, 0, 39, 200, 39);
+                }
 
                 // Fills 2..198 horizontally and 0..38 vertically, leaving the side and bottom
                 // border lines visible. It matches the label's 196 × 38 area at (2, 0).
-                e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(240, 125, 0)), 2, 0, 196, 38);
+                using (var brush = new SolidBrush(Color.FromArgb(240, 125, 0)))
+                    e.Graphics.FillRectangle(brush, 2, 0, 196, 38);
             }
         }
     }

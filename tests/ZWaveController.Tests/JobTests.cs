@@ -167,7 +167,10 @@ namespace ZWaveController.Tests
             Stick.Connect(Is140);
             var window = Window();
             var tile = Tile(window, 2);
+            GC.KeepAlive(tile.Handle);
             var silent = new Device(new DeviceCore(9, "Silent", "", ""));
+            var menuThread = 0;
+            tile.ContextMenuStrip.EnabledChanged += (sender, e) => menuThread = Thread.CurrentThread.ManagedThreadId;
 
             Stick.Until(() => tile.ContextMenuStrip.Enabled, "menu enabled");
             tile.ContextMenuStrip.Items[0].PerformClick();
@@ -175,6 +178,11 @@ namespace ZWaveController.Tests
             tile.ContextMenuStrip.Items[1].PerformClick();
             Stick.WaitFor("node 2 <- 20 01 00");
             Assert.False(silent.ContextMenuStrip.Enabled);
+
+            Stick.WaitFor("node 2 -> 20 03 00");
+            tile.DeviceCore.IsResponding = false;
+            Stick.Until(() => !tile.ContextMenuStrip.Enabled, "menu disabled");
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, menuThread);
         }
 
         [Fact]
