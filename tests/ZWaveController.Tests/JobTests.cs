@@ -216,6 +216,10 @@ namespace ZWaveController.Tests
             Stick.Get<NumericUpDown>(single, "_numericUpDownValue").Value = 7;
             single.Controls.OfType<Button>().First().PerformClick();
             Stick.WaitFor("node 3 <- 70 04 01 01 07");
+            Stick.Get<ComboBox>(single, "_comboBoxTypes").SelectedIndex = 1;
+            Stick.Get<NumericUpDown>(single, "_numericUpDownValue").Value = 40000;
+            single.Controls.OfType<Button>().First().PerformClick();
+            Stick.WaitFor("node 3 <- 70 04 01 02 9C 40");
             var answered = Stick.Answer("OK");
             single.Controls.OfType<Button>().Last().PerformClick();
             Stick.Until(answered, "message box with the value");

@@ -318,6 +318,7 @@ namespace ZWaveController.GUI
                 // start already sets the value's Maximum to 255.
                 _comboBoxTypes.SelectedIndexChanged += ComboBoxTypesOnSelectedIndexChanged;
                 _comboBoxTypes.Location = new Point(150, 40);
+                _comboBoxTypes.DropDownStyle = ComboBoxStyle.DropDownList;
                 _comboBoxTypes.Items.Add("byte");
                 _comboBoxTypes.Items.Add("short");
                 _comboBoxTypes.SelectedIndex = 0;
@@ -369,20 +370,21 @@ namespace ZWaveController.GUI
                 }
                 else
                 {
-                    _numericUpDownValue.Maximum = 65536;
+                    _numericUpDownValue.Maximum = 65535;
                 }
             }
 
             private void SetButtonOnClick(object sender, EventArgs eventArgs)
             {
                 // The same value field is sent as a byte or a short, depending on the chosen type.
+                // A short takes the value's two bytes, so 32768 to 65535 go out unchanged.
                 if (_comboBoxTypes.SelectedItem.Equals("byte"))
                 {
                     ZWaveControllerConnection.Instance.SendConfigurationSet(_deviceCore.NodeId, byte.Parse(_numericUpDownParameterNr.Text), byte.Parse(_numericUpDownValue.Text));
                 }
                 else
                 {
-                    ZWaveControllerConnection.Instance.SendConfigurationSet(_deviceCore.NodeId, byte.Parse(_numericUpDownParameterNr.Text), short.Parse(_numericUpDownValue.Text));
+                    ZWaveControllerConnection.Instance.SendConfigurationSet(_deviceCore.NodeId, byte.Parse(_numericUpDownParameterNr.Text), (short)ushort.Parse(_numericUpDownValue.Text));
                 }
             }
         }
