@@ -482,11 +482,13 @@ namespace ZWaveController
                     var control = FoundDeviceControlByNodeId(deviceNodeId);
                     control.Location = GetCorrectControlLocation(new Point(x, y), control, false);
                     // Called before the tile joins _devicesInGroup, for the same reason as in the
-                    // drop handler.
-                    AddDeviceToGroup(control.DeviceCore.NodeId, 2);
-                    panelGroup.Controls.Add(control);
-                    _devicesInGroup.Add(control);
-                    panelAllDevices.Controls.Remove(control);
+                    // drop handler. A declined prompt leaves the tile in the list.
+                    if (AddDeviceToGroup(control.DeviceCore.NodeId, 2))
+                    {
+                        panelGroup.Controls.Add(control);
+                        _devicesInGroup.Add(control);
+                        panelAllDevices.Controls.Remove(control);
+                    }
                     ReorganizePanelAllDevices();
                 }
                 reader.Close();
@@ -554,6 +556,8 @@ namespace ZWaveController
             }
             catch (Exception)
             {
+                // Node 0 adds no tile; AddDeviceFinal only closes the waiting screen.
+                BeginInvoke(new SynchroAddOrRemoveDevice(AddDeviceFinal), new Object[] {(byte)0});
                 MessageBox.Show("Error occured during adding the device", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
@@ -589,6 +593,7 @@ namespace ZWaveController
             }
             catch (Exception)
             {
+                BeginInvoke(new SynchroAddOrRemoveDevice(RemoveDeviceFinal), new Object[] { (byte)0 });
                 MessageBox.Show("Error occured during removing the device", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
