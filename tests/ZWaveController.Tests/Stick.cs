@@ -39,7 +39,6 @@ namespace ZWaveController.Tests
         {
             if (Connection.IsConnected)
                 Connection.Disconnect();
-            Connection.IsConnected = false;
             Connection.DemoMode = demoMode;
             Connection.Devices.Clear();
             Connection.CommandQueue.Clear();
